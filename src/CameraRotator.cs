@@ -1,0 +1,79 @@
+using UnityEngine;
+
+/// <summary>
+/// Runs a one-shot roll about local Z: out to Angle one way, back past centre to Angle the other
+/// way, then back to zero, then stops.
+/// </summary>
+public class CameraRotator : MonoBehaviour {
+
+	public float Speed = 0.5f;
+	public float Angle = 2.0f;
+	public float Treshold = 1f;
+	bool enable = false;
+	int mode = 0;
+
+	void Start () {
+	}
+	
+	void Update () {
+		if (enable == false) return;
+
+		Vector3 up = new Vector3(0, 0, 1);
+
+		switch (mode) {
+		case 1: 
+			transform.RotateAroundLocal(up, -Speed * Time.deltaTime);
+
+			var rotation = transform.rotation;
+			Vector3 euler = rotation.eulerAngles;
+
+			// Euler x wraps to near 360 for small negative angles; with Angle 2 the switch happens
+			// once x drops below 358.
+			if (euler.x < 360f - Angle) {
+				mode = 2;
+			}
+			break;
+
+		case 2:
+			transform.RotateAroundLocal(up, Speed * Time.deltaTime);
+
+			var cRotation = transform.rotation;
+			Vector3 cEuler = cRotation.eulerAngles;
+
+			// Values under 180 mean the roll has crossed back past zero to the positive side.
+			if (cEuler.x < 180) {
+				var rotation1 = transform.rotation;
+				Vector3 euler1 = rotation1.eulerAngles;
+				if (euler1.x > Angle) {
+					mode = 3;
+				}
+			}
+
+			break;
+
+		case 3:
+			
+			var rotation0 = transform.rotation;
+			Vector3 euler0 = rotation0.eulerAngles;
+
+			// Stops once x reaches zero or wraps above 180.
+			if (euler0.x > 0f && transform.rotation.eulerAngles.x < 180) {
+				transform.RotateAroundLocal(up, - Speed * Time.deltaTime);
+			}
+			else {
+				mode = 4;
+			}
+			break;
+
+		case 4: 
+			enable = false;
+			break;
+		}
+	}
+
+	public void Rotate() {
+		enable = true;
+		mode = 1;
+		iPhoneUtils.Vibrate ();
+	}
+}
