@@ -2,9 +2,6 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The engine's state is static: the tests run one at a time.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 public class MenuTests
 {
 	[Fact]
@@ -23,5 +20,143 @@ public class MenuTests
 		string[] labels = Host.Drawing.Where(d => d.kind == "Label").Select(d => d.text).ToArray();
 		Assert.Contains("\"Single player\"", labels);
 		Assert.Contains("\"Multiplayer\"", labels);
+	}
+}
+
+public class MenuJobTests
+{
+	[Fact]
+	public void ExampleStartsAtTheMenuAndTakesCommands()
+	{
+		System.IO.TextReader oldIn = System.Console.In;
+		System.IO.TextWriter oldOut = System.Console.Out;
+		System.IO.StringWriter screen = new System.IO.StringWriter();
+		try
+		{
+			System.Console.SetIn(new System.IO.StringReader("click 640 320\nshow Model1\nquit\n"));
+			System.Console.SetOut(screen);
+			Program.Main(new string[0]);
+		}
+		finally
+		{
+			System.Console.SetIn(oldIn);
+			System.Console.SetOut(oldOut);
+		}
+		string text = screen.ToString();
+		Assert.Contains("== menu", text);
+		Assert.Contains("Button [437.5,292.5 90x90] Level1", text);
+		Assert.Contains("Model1 at (0.0, 0.0, 10.0)", text);
+	}
+
+	[Fact]
+	public void StartMenuShowsItsButtonsInTheSystemLanguage()
+	{
+		Scenes.Start(false);
+		Assert.True(Play.Shows("Single player") && Play.Shows("Multiplayer") && Play.Shows("OptionsButton") && Play.Shows("Banner"));
+		try
+		{
+			Application.systemLanguage = SystemLanguage.Russian;
+			Scenes.Start(false);
+			Assert.True(Play.Shows("Один игрок") && Play.Shows("Сетевая игра"));
+		}
+		finally
+		{
+			Application.systemLanguage = SystemLanguage.English;
+		}
+	}
+
+	[Fact]
+	public void OptionsSwitchMusicAndSoundAndKeepTheChoice()
+	{
+		Scenes.Start(false);
+		Play.Click("OptionsButton");
+		Play.Click("MusicButtonOn");
+		Play.Click("SoundButtonOn");
+		Assert.False(MusicPlayer.Enabled);
+		Assert.False(SoundPlayer.Enabled);
+		Assert.False(Camera.mainCamera.audio.enabled);
+		Assert.Equal(0, PlayerPrefs.GetInt("MusicPlayer"));
+		Assert.Equal(0, PlayerPrefs.GetInt("SoundPlayer"));
+		Assert.True(Play.Shows("MusicButtonOff") && Play.Shows("SoundButtonOff"));
+
+		MusicPlayer.Enabled = SoundPlayer.Enabled = true;
+		Application.LoadLevel("menu");
+		Host.Frames(2);
+		Assert.False(MusicPlayer.Enabled);
+		Assert.False(SoundPlayer.Enabled);
+
+		Play.Click("OptionsButton");
+		Play.Click("MusicButtonOff");
+		Assert.True(MusicPlayer.Enabled);
+		Assert.True(Camera.mainCamera.audio.enabled);
+		Assert.Equal(1, PlayerPrefs.GetInt("MusicPlayer"));
+		Play.Click("BackButton");
+		Assert.True(Play.Shows("Single player"));
+	}
+
+	[Fact]
+	public void LevelChoiceOpensLevelsUpToTheProgress()
+	{
+		Scenes.Start(false);
+		Play.Click("Single player");
+		Assert.True(Play.Shows("Level1"));
+		Assert.Equal(2, Host.Drawing.Count(d => d.text == "LockedButton"));
+		Play.Click("LockedButton");
+		Assert.Equal(2, Host.Drawing.Count(d => d.text == "LockedButton"));
+		Play.Click("BackButton");
+		Assert.True(Play.Shows("Single player"));
+
+		PlayerPrefs.SetInt("completed", 2);
+		Play.Click("Single player");
+		Assert.True(Play.Shows("Level1") && Play.Shows("Level2") && Play.Shows("Level3"));
+		Assert.False(Play.Shows("LockedButton"));
+	}
+
+	[Fact]
+	public void PickingAPlaneLoadsTheLevelWithIt()
+	{
+		Scenes.Start(false);
+		PlayerPrefs.SetInt("completed", 2);
+		Play.Click("Single player");
+		Play.Click("Level2");
+		Assert.Equal(new[] { "Banner" }, Host.Drawing.Select(d => d.text));
+		Host.Pick("Model2");
+		Host.Frames(2);
+
+		Assert.Equal("level2", Application.loadedLevelName);
+		GameObject[] planes = GameObject.FindGameObjectsWithTag("plane");
+		Assert.Single(planes);
+		Assert.Same(Camera.mainCamera.GetComponent<Selector>().objs[2], planes[0]);
+		Assert.Equal(3f, GameObject.Find("CameraLink").transform.position.y - planes[0].transform.position.y, 3);
+	}
+
+	[Fact]
+	public void MultiplayerLoadsTheChosenLobby()
+	{
+		Scenes.Start(false);
+		Play.Click("Multiplayer");
+		Assert.True(Play.Shows("BTButton") && Play.Shows("WFButton"));
+		Play.Click("BackButton");
+		Play.Click("Multiplayer");
+		Play.Click("BTButton");
+		Assert.Equal("BTNetworkLoader", Application.loadedLevelName);
+
+		Scenes.Start(false);
+		Play.Click("Multiplayer");
+		Play.Click("WFButton");
+		Assert.Equal("WFNetworkLoader", Application.loadedLevelName);
+
+		Scenes.Start(false);
+		Camera.mainCamera.GetComponent<MainMenu>().WFMultiplayer = false;
+		Play.Click("Multiplayer");
+		Assert.Equal("BTNetworkLoader", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void CloseButtonQuitsOnThePhone()
+	{
+		Scenes.Start(true);
+		Play.Click("CloseButton");
+		Assert.True(Host.QuitAsked);
 	}
 }

@@ -123,7 +123,7 @@ namespace UnityEngine
         static float Wrap(double radians)
         {
             float d = (float)(radians * Mathf.Rad2Deg) % 360f;
-            return d < 0 ? d + 360f : d;
+            return d < 0 ? d + 360f : d + 0f;
         }
 
         public static Quaternion Lerp(Quaternion a, Quaternion b, float t)

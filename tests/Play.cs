@@ -1,0 +1,44 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The engine's state is static: the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Plays the game through the example's scenes, as a player would.</summary>
+static class Play
+{
+	public static Host.Drawn Find(string text)
+	{
+		return Host.Drawing.FirstOrDefault(d => d.text == text || d.text == "\"" + text + "\"");
+	}
+
+	public static bool Shows(string text) { return Find(text) != null; }
+
+	/// <summary>Clicks the middle of what shows that text or texture, then lets a frame draw the result.</summary>
+	public static void Click(string text)
+	{
+		Host.Drawn d = Find(text);
+		Assert.True(d != null, text + " is not on the screen");
+		Host.Click(d.rect.x + d.rect.width / 2, d.rect.y + d.rect.height / 2);
+		Host.Frames(2);
+	}
+
+	/// <summary>From the menu, with levels 1 to 3 open, into a level with a plane.</summary>
+	public static void Level(int level, int plane, bool android = false)
+	{
+		Scenes.Start(android);
+		PlayerPrefs.SetInt("completed", 2);
+		Click("Single player");
+		Click("Level" + level);
+		Host.Pick("Model" + plane);
+		Host.Frames(2);
+	}
+
+	public static GameObject Plane { get { return MoveAirplaneScript.Instance.gameObject; } }
+
+	public static void Hold(KeyCode key, bool down = true)
+	{
+		if (down) Host.Keys.Add(key); else Host.Keys.Remove(key);
+	}
+}
