@@ -66,7 +66,7 @@ public class MusicPlayer : MonoBehaviour {
 	
 	private void PlayRandomTrack()
 	{
-		// Picks from 0 to Count-2, so the last clip is only chosen when Random.value is exactly 1.
-		Play((int)(UnityEngine.Random.value*(sounds.Count-1)));
+		// The int overload excludes the upper bound, so an index from 0 to Count-1 is picked.
+		Play(UnityEngine.Random.Range(0, sounds.Count));
 	}
 }

@@ -51,12 +51,12 @@ public class MenuJobTests
 	[Fact]
 	public void StartMenuShowsItsButtonsInTheSystemLanguage()
 	{
-		Scenes.Start(false);
+		Play.Start();
 		Assert.True(Play.Shows("Single player") && Play.Shows("Multiplayer") && Play.Shows("OptionsButton") && Play.Shows("Banner"));
 		try
 		{
 			Application.systemLanguage = SystemLanguage.Russian;
-			Scenes.Start(false);
+			Play.Start();
 			Assert.True(Play.Shows("Один игрок") && Play.Shows("Сетевая игра"));
 		}
 		finally
@@ -68,7 +68,7 @@ public class MenuJobTests
 	[Fact]
 	public void OptionsSwitchMusicAndSoundAndKeepTheChoice()
 	{
-		Scenes.Start(false);
+		Play.Start();
 		Play.Click("OptionsButton");
 		Play.Click("MusicButtonOn");
 		Play.Click("SoundButtonOn");
@@ -97,7 +97,7 @@ public class MenuJobTests
 	[Fact]
 	public void LevelChoiceOpensLevelsUpToTheProgress()
 	{
-		Scenes.Start(false);
+		Play.Start();
 		Play.Click("Single player");
 		Assert.True(Play.Shows("Level1"));
 		Assert.Equal(2, Host.Drawing.Count(d => d.text == "LockedButton"));
@@ -115,7 +115,7 @@ public class MenuJobTests
 	[Fact]
 	public void PickingAPlaneLoadsTheLevelWithIt()
 	{
-		Scenes.Start(false);
+		Play.Start();
 		PlayerPrefs.SetInt("completed", 2);
 		Play.Click("Single player");
 		Play.Click("Level2");
@@ -133,7 +133,7 @@ public class MenuJobTests
 	[Fact]
 	public void MultiplayerLoadsTheChosenLobby()
 	{
-		Scenes.Start(false);
+		Play.Start();
 		Play.Click("Multiplayer");
 		Assert.True(Play.Shows("BTButton") && Play.Shows("WFButton"));
 		Play.Click("BackButton");
@@ -141,12 +141,12 @@ public class MenuJobTests
 		Play.Click("BTButton");
 		Assert.Equal("BTNetworkLoader", Application.loadedLevelName);
 
-		Scenes.Start(false);
+		Play.Start();
 		Play.Click("Multiplayer");
 		Play.Click("WFButton");
 		Assert.Equal("WFNetworkLoader", Application.loadedLevelName);
 
-		Scenes.Start(false);
+		Play.Start();
 		Camera.mainCamera.GetComponent<MainMenu>().WFMultiplayer = false;
 		Play.Click("Multiplayer");
 		Assert.Equal("BTNetworkLoader", Application.loadedLevelName);
@@ -155,7 +155,7 @@ public class MenuJobTests
 	[Fact]
 	public void CloseButtonQuitsOnThePhone()
 	{
-		Scenes.Start(true);
+		Play.Start(true);
 		Play.Click("CloseButton");
 		Assert.True(Host.QuitAsked);
 	}

@@ -15,6 +15,14 @@ static class Play
 
 	public static bool Shows(string text) { return Find(text) != null; }
 
+	/// <summary>Starts the example as a new process would: the scripts' contact flags, which nothing clears when a
+	/// touched ring is destroyed, start clear.</summary>
+	public static void Start(bool android = false)
+	{
+		GroundTriggerScript.Triggered = SensorFrontScript.Triggered = SensorRearScript.Triggered = SensorFrontUpScript.Triggered = false;
+		Scenes.Start(android);
+	}
+
 	/// <summary>Clicks the middle of what shows that text or texture, then lets a frame draw the result.</summary>
 	public static void Click(string text)
 	{
@@ -27,7 +35,7 @@ static class Play
 	/// <summary>From the menu, with levels 1 to 3 open, into a level with a plane.</summary>
 	public static void Level(int level, int plane, bool android = false)
 	{
-		Scenes.Start(android);
+		Start(android);
 		PlayerPrefs.SetInt("completed", 2);
 		Click("Single player");
 		Click("Level" + level);
@@ -40,5 +48,27 @@ static class Play
 	public static void Hold(KeyCode key, bool down = true)
 	{
 		if (down) Host.Keys.Add(key); else Host.Keys.Remove(key);
+	}
+}
+
+/// <summary>A flight after boarding: off on LeftControl, nose down on UpArrow through the rings, LeftAlt to brake
+/// after the cruise, then level and down until the end menu opens.</summary>
+static class Flight
+{
+	public const int Boarding = 1600;
+
+	public static void Fly(int cruise)
+	{
+		Host.Frames(Boarding);
+		Play.Hold(KeyCode.LeftControl);
+		Host.Frames(700);
+		Play.Hold(KeyCode.UpArrow);
+		Host.Frames(cruise);
+		Play.Hold(KeyCode.LeftAlt);
+		Play.Hold(KeyCode.LeftControl, false);
+		Host.Frames(200);
+		Play.Hold(KeyCode.UpArrow, false);
+		for (int i = 0; i < 600 && !UserInterface.instance.isEndGameMenuActive; i++) Host.Frame();
+		Host.Frame();
 	}
 }

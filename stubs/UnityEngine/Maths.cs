@@ -202,8 +202,7 @@ namespace UnityEngine
 
     public static class Random
     {
-        static System.Random generator = new System.Random();
-        public static int seed { set { generator = new System.Random(value); } }
+        static readonly System.Random generator = new System.Random();
         public static float value { get { return (float)generator.NextDouble(); } }
         public static int Range(int min, int max) { return max <= min ? min : generator.Next(min, max); }
     }
