@@ -27,9 +27,9 @@ public class CameraRotator : MonoBehaviour {
 			var rotation = transform.rotation;
 			Vector3 euler = rotation.eulerAngles;
 
-			// Euler x wraps to near 360 for small negative angles; with Angle 2 the switch happens
-			// once x drops below 358.
-			if (euler.x < 360f - Angle) {
+			// Euler z wraps to near 360 for small negative angles; with Angle 2 the switch happens
+			// once z drops below 358.
+			if (euler.z < 360f - Angle) {
 				mode = 2;
 			}
 			break;
@@ -41,10 +41,10 @@ public class CameraRotator : MonoBehaviour {
 			Vector3 cEuler = cRotation.eulerAngles;
 
 			// Values under 180 mean the roll has crossed back past zero to the positive side.
-			if (cEuler.x < 180) {
+			if (cEuler.z < 180) {
 				var rotation1 = transform.rotation;
 				Vector3 euler1 = rotation1.eulerAngles;
-				if (euler1.x > Angle) {
+				if (euler1.z > Angle) {
 					mode = 3;
 				}
 			}
@@ -56,8 +56,8 @@ public class CameraRotator : MonoBehaviour {
 			var rotation0 = transform.rotation;
 			Vector3 euler0 = rotation0.eulerAngles;
 
-			// Stops once x reaches zero or wraps above 180.
-			if (euler0.x > 0f && transform.rotation.eulerAngles.x < 180) {
+			// Stops once z reaches zero or wraps above 180.
+			if (euler0.z > 0f && transform.rotation.eulerAngles.z < 180) {
 				transform.RotateAroundLocal(up, - Speed * Time.deltaTime);
 			}
 			else {

@@ -370,14 +370,14 @@ public class MoveAirplaneScript : MonoBehaviour {
 	public bool RotateToFloor;
 
     /// <summary>
-    /// Returns 0 to 180 degrees between the plane's forward and airdrome2's world position, taken
-    /// as a vector from the origin.
+    /// Returns 0 to 180 degrees between the plane's forward and the direction from the plane to
+    /// airdrome2.
     /// </summary>
     public float GetDirectionToAirdrome()
     {
 		Vector3 airdromeVector = GameObject.Find("airdrome2").transform.position;
         Vector3 airplaneVector = transform.forward;
-        Vector3 direction = airdromeVector;
+        Vector3 direction = airdromeVector - transform.position;
 
         float angle = Vector3.Angle(airplaneVector, direction);
 
