@@ -95,9 +95,9 @@ public static class Program
 				break;
 			case "sync":
 				// This player's plane sends its pose to every remote copy.
-				NetworkView mine = MoveAirplaneScript.Instance.networkView;
-				foreach (GameObject plane in GameObject.FindGameObjectsWithTag("plane"))
-					if (!plane.GetComponent<NetworkView>().isMine) Host.SendState(mine, plane.GetComponent<NetworkView>());
+				NetworkView[] views = GameObject.FindGameObjectsWithTag("networkPlane").Select(p => p.GetComponent<NetworkView>()).ToArray();
+				foreach (NetworkView remote in views.Where(v => !v.isMine))
+					Host.SendState(views.First(v => v.isMine), remote);
 				break;
 			default:
 				return false;

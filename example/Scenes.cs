@@ -113,7 +113,8 @@ public static class Scenes
 	static GameObject Plane(int i, GameObject explosion, bool prefab)
 	{
 		GameObject plane = prefab ? Host.Prefab("Plane") : new GameObject("Plane");
-		plane.tag = "plane";
+		// Networked planes carry the tag that keeps them from crashing into each other.
+		plane.tag = prefab ? "networkPlane" : "plane";
 		plane.transform.position = PlaneStart;
 		plane.SetActive(prefab);
 		plane.AddComponent<Renderer>();
@@ -166,6 +167,7 @@ public static class Scenes
 		box.size = size;
 		box.isTrigger = true;
 		part.AddComponent<T>();
+		if (plane.CompareTag("networkPlane")) part.tag = plane.tag;
 	}
 
 	static GameObject Box(string name, Vector3 position, Vector3 size, bool trigger)

@@ -36,7 +36,9 @@ namespace UnityEngine
         {
             get
             {
-                IPAddress ip = Dns.GetHostAddresses(Dns.GetHostName()).FirstOrDefault(a => a.AddressFamily == AddressFamily.InterNetwork);
+                IPAddress ip = null;
+                try { ip = Dns.GetHostAddresses(Dns.GetHostName()).FirstOrDefault(a => a.AddressFamily == AddressFamily.InterNetwork); }
+                catch (SocketException) { }
                 return new NetworkPlayer { id = playerId, address = (ip ?? IPAddress.Loopback).ToString() };
             }
         }
