@@ -105,7 +105,7 @@ namespace UnityEngine
         public static bool Pick(string name)
         {
             GameObject go = GameObject.Find(name);
-            if (go != null) Send(go, "OnMouseDown");
+            if (go != null) go.SendMessage("OnMouseDown");
             return go != null;
         }
 
