@@ -53,8 +53,7 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
-        public readonly int width, height;
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public Texture2D(int width, int height) { }
     }
 
     public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }

@@ -53,7 +53,6 @@ namespace UnityEngine
         public Transform transform { get; private set; }
 
         public GameObject(string name) : this(name, false) { }
-        public GameObject() : this("New Game Object") { }
 
         internal GameObject(string name, bool prefab)
         {
@@ -115,7 +114,6 @@ namespace UnityEngine
         internal override bool IsGone { get { return destroyed || gameObject.destroyed; } }
         public Transform transform { get { return gameObject.transform; } }
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
-        public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
         public bool CompareTag(string t) { return gameObject.tag == t; }
         public T GetComponent<T>() where T : Component { return gameObject.GetComponent<T>(); }
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
@@ -189,7 +187,7 @@ namespace UnityEngine
             set { localRot = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
         }
 
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+        public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
         public Vector3 forward { get { return rotation * new Vector3(0, 0, 1); } }
         public Vector3 right { get { return rotation * new Vector3(1, 0, 0); } }
         public Vector3 up { get { return rotation * new Vector3(0, 1, 0); } }
