@@ -1,4 +1,5 @@
 // The engine's plain stand-in (not Unity's code): legacy networking as in-process state; Host plays the remote peers.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
@@ -31,17 +32,16 @@ namespace UnityEngine
         public static bool isServer { get { return peerType == NetworkPeerType.Server; } }
         public static bool isClient { get { return peerType == NetworkPeerType.Client; } }
 
-        /// <summary>This player, with this machine's address.</summary>
-        public static NetworkPlayer player
+        static readonly Lazy<string> localAddress = new Lazy<string>(() =>
         {
-            get
-            {
-                IPAddress ip = null;
-                try { ip = Dns.GetHostAddresses(Dns.GetHostName()).FirstOrDefault(a => a.AddressFamily == AddressFamily.InterNetwork); }
-                catch (SocketException) { }
-                return new NetworkPlayer { id = playerId, address = (ip ?? IPAddress.Loopback).ToString() };
-            }
-        }
+            IPAddress ip = null;
+            try { ip = Dns.GetHostAddresses(Dns.GetHostName()).FirstOrDefault(a => a.AddressFamily == AddressFamily.InterNetwork); }
+            catch (SocketException) { }
+            return (ip ?? IPAddress.Loopback).ToString();
+        });
+
+        /// <summary>This player, with this machine's address (looked up once).</summary>
+        public static NetworkPlayer player { get { return new NetworkPlayer { id = playerId, address = localAddress.Value }; } }
 
         public static NetworkPlayer[] connections { get { return peers.ToArray(); } }
 
