@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -5,8 +6,9 @@ using Xunit;
 
 public class SoundTests
 {
-	/// <summary>The tracks that the source plays over 40 one-second tracks; between two tracks one frame may be silent.</summary>
-	static string[] Listen(AudioSource source)
+	/// <summary>Over 40 one-second tracks the source plays both (between two tracks one frame may be silent);
+	/// disabled through the player's flag, it stops.</summary>
+	static void PlaysBothTracksUntilDisabled(AudioSource source, Action<bool> setEnabled)
 	{
 		HashSet<string> heard = new HashSet<string>();
 		int silent = 0;
@@ -17,31 +19,25 @@ public class SoundTests
 			else silent++;
 		}
 		Assert.InRange(silent, 0, 41);
-		return heard.OrderBy(n => n).ToArray();
+		Assert.Equal(new[] { "track1", "track2" }, heard.OrderBy(n => n));
+		setEnabled(false);
+		Host.Frame();
+		setEnabled(true);
+		Assert.False(source.isPlaying);
 	}
 
 	[Fact]
 	public void MusicPlaysRandomTracksOneAfterAnotherUntilDisabled()
 	{
 		Play.Start();
-		AudioSource music = Camera.mainCamera.audio;
-		Assert.Equal(new[] { "track1", "track2" }, Listen(music));
-		MusicPlayer.Enabled = false;
-		Host.Frame();
-		MusicPlayer.Enabled = true;
-		Assert.False(music.isPlaying);
+		PlaysBothTracksUntilDisabled(Camera.mainCamera.audio, on => MusicPlayer.Enabled = on);
 	}
 
 	[Fact]
 	public void MusicPlayerScriptPlaysWhereItIsPlaced()
 	{
 		Play.Start();
-		AudioSource radio = new GameObject("Radio").AddComponent<MusicPlayerScript>().audio;
-		Assert.Equal(new[] { "track1", "track2" }, Listen(radio));
-		MusicPlayerScript.Enabled = false;
-		Host.Frame();
-		MusicPlayerScript.Enabled = true;
-		Assert.False(radio.isPlaying);
+		PlaysBothTracksUntilDisabled(new GameObject("Radio").AddComponent<MusicPlayerScript>().audio, on => MusicPlayerScript.Enabled = on);
 	}
 
 	[Fact]
