@@ -136,9 +136,9 @@ public class PlaneScript : MonoBehaviour {
         rigidbody.AddRelativeForce(new Vector3(0, 0, currentPushForce));
         rigidbody.AddForce(new Vector3(0, -currentGravityForce, 0));
 
+        RotateHorizontal();
         if (!onGround)
         {
-            RotateHorizontal();
             RotateVertical();
         }
         else
@@ -147,7 +147,7 @@ public class PlaneScript : MonoBehaviour {
             // speed/MaxSpeed.
             if (localVelocity.z > MinFlySpeed)
             {
-                transform.RotateAroundLocal(transform.right, -FlyingCoeff * (localVelocity.z / MaxSpeed));
+                transform.RotateAroundLocal(new Vector3(1, 0, 0), -FlyingCoeff * (localVelocity.z / MaxSpeed));
             }
         }
     }
@@ -164,7 +164,7 @@ public class PlaneScript : MonoBehaviour {
         float currentAngle = transform.localRotation.eulerAngles.x;
         if (currentAngle > MaxVerticalAngle || currentAngle < MinVerticalAngle)
         {
-            transform.RotateAroundLocal(transform.right, newAngle);
+            transform.RotateAroundLocal(new Vector3(1, 0, 0), newAngle);
         }
         else
         {
@@ -176,12 +176,12 @@ public class PlaneScript : MonoBehaviour {
             if (currentAngle < averageAngle)
             {
                 if (newAngle < 0)
-                    transform.RotateAroundLocal(transform.right, newAngle);
+                    transform.RotateAroundLocal(new Vector3(1, 0, 0), newAngle);
             }
             else
             {
                 if (newAngle > 0)
-                    transform.RotateAroundLocal(transform.right, newAngle);
+                    transform.RotateAroundLocal(new Vector3(1, 0, 0), newAngle);
             }
         }
     }
@@ -198,7 +198,7 @@ public class PlaneScript : MonoBehaviour {
         // Same rule as pitch, applied to roll (euler z).
         if (currentAngle > MaxHorizontalAngle || currentAngle < MinHorizontalAngle)
         {
-            transform.RotateAroundLocal(transform.forward, horizontalRealAngleChange);
+            transform.RotateAroundLocal(new Vector3(0, 0, 1), horizontalRealAngleChange);
         }
         else
         {
@@ -207,12 +207,12 @@ public class PlaneScript : MonoBehaviour {
             if (currentAngle < Average)
             {
                 if (horizontalRealAngleChange < 0)
-                    transform.RotateAroundLocal(transform.forward, horizontalRealAngleChange);
+                    transform.RotateAroundLocal(new Vector3(0, 0, 1), horizontalRealAngleChange);
             }
             else
             {
                 if (horizontalRealAngleChange > 0)
-                    transform.RotateAroundLocal(transform.forward, horizontalRealAngleChange);
+                    transform.RotateAroundLocal(new Vector3(0, 0, 1), horizontalRealAngleChange);
             }
         }
 
@@ -230,7 +230,7 @@ public class PlaneScript : MonoBehaviour {
         }
         // On the ground strafeAngle keeps whatever StrafeLeft or StrafeRight last set.
         if (strafeAngle != 0)
-            transform.RotateAroundLocal(transform.up, strafeAngle );
+            transform.RotateAroundLocal(new Vector3(0, 1, 0), strafeAngle );
     }
 
     private void DebugInfo()

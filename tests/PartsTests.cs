@@ -24,6 +24,7 @@ public class PartsTests
 		Play.Level(1, 0);
 		GameObject glider = new GameObject("Glider");
 		glider.transform.position = new Vector3(50, 20, 0);
+		glider.transform.rotation = Quaternion.Euler(0, 90, 0);
 		glider.AddComponent<Rigidbody>().useGravity = false;
 		glider.AddComponent<BoxCollider>();
 		PlaneScript plane = glider.AddComponent<PlaneScript>();
@@ -42,22 +43,30 @@ public class PartsTests
 		}
 		Assert.True(UserInterface.instance.LeftUpInfo);
 		Assert.StartsWith("Speed: ", UserInterface.instance.LeftUpText);
-		Assert.True(glider.GetComponent<Rigidbody>().velocity.z > 1);
+		Assert.True(glider.GetComponent<Rigidbody>().velocity.x > 1);
 		float acceleration = Acceleration();
 		plane.SpeedDown();
 		Host.Frame();
 		Assert.True(Acceleration() < acceleration);
 
-		plane.ChangeVerticalAngle(1);
+		// Heading +x, a roll turns about the plane's own forward axis: euler z, not x.
 		plane.ChangeHorizontalAngle(1);
 		Host.Frames(5);
+		Assert.InRange(glider.transform.eulerAngles.z, 1, 90);
+		Assert.Equal(0f, glider.transform.eulerAngles.x, 2);
+		plane.ChangeHorizontalAngle(0);
+		plane.ChangeVerticalAngle(1);
+		Host.Frames(5);
 		Assert.NotEqual(0f, glider.transform.eulerAngles.x);
-		Assert.NotEqual(0f, glider.transform.eulerAngles.z);
 
 		glider.transform.position = new Vector3(50, 0, 0);
+		glider.transform.rotation = Quaternion.Euler(0, 90, 0);
+		plane.ChangeHorizontalAngle(1);
 		plane.StrafeRight();
-		Host.Frame();
+		Host.Frames(10);
 		Assert.Matches("Strafe: [0-9.]+$", UserInterface.instance.LeftUpText);
+		Assert.InRange(glider.transform.eulerAngles.y, 90.5f, 180);
+		Assert.Equal(0f, glider.transform.eulerAngles.z, 2);
 		Assert.True(UserInterface.instance.isEndGameMenuActive && UserInterface.instance.game_over);
 		glider.transform.position = Scenes.Airdrome2;
 		Host.Frames(2);

@@ -7,12 +7,11 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer }
-    public enum SystemLanguage { English, Russian, Unknown }
+    public enum RuntimePlatform { WindowsEditor, Android }
+    public enum SystemLanguage { English, Russian }
 
     public static class Application
     {
-        public static int loadedLevel { get; internal set; }
         public static string loadedLevelName { get; internal set; } = "";
         public static bool isLoadingLevel { get { return Host.levelToLoad >= 0; } }
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.WindowsEditor;

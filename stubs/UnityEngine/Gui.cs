@@ -7,8 +7,8 @@ namespace UnityEngine
 {
     public static class Screen
     {
-        public static int width { get; set; } = 1280;
-        public static int height { get; set; } = 720;
+        public static int width { get; } = 1280;
+        public static int height { get; } = 720;
         public static int sleepTimeout { get; set; }
     }
 
@@ -56,9 +56,9 @@ namespace UnityEngine
         public Texture2D(int width, int height) { }
     }
 
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
-    public enum TextAnchor { UpperLeft, UpperCenter, MiddleLeft, MiddleCenter }
-    public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
+    public enum FontStyle { Normal, Bold }
+    public enum TextAnchor { UpperLeft, MiddleCenter }
+    public enum ScaleMode { StretchToFill, ScaleToFit }
 
     public class GUIStyleState
     {

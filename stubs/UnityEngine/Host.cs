@@ -68,9 +68,9 @@ namespace UnityEngine
         /// <summary>A GameObject outside the scene, to clone from.</summary>
         public static GameObject Prefab(string name) { return new GameObject(name, true); }
 
-        public static void Frame(float dt = 0.02f)
+        public static void Frame()
         {
-            Time.deltaTime = dt * Time.timeScale;
+            Time.deltaTime = 0.02f * Time.timeScale;
             StartAll();
             if (Time.timeScale > 0)
             {
@@ -90,9 +90,9 @@ namespace UnityEngine
             if (levelToLoad >= 0) Load();
         }
 
-        public static void Frames(int count, float dt = 0.02f)
+        public static void Frames(int count)
         {
-            for (int i = 0; i < count; i++) Frame(dt);
+            for (int i = 0; i < count; i++) Frame();
         }
 
         /// <summary>Queues a click at GUI coordinates (y from the top) for the next OnGUI pass.</summary>
@@ -200,7 +200,6 @@ namespace UnityEngine
             foreach (GameObject g in Scene()) g.destroyed = true;
             objects.Clear();
             Physics.Reset();
-            Application.loadedLevel = index;
             Application.loadedLevelName = Levels[index];
             if (SceneBuilder != null) SceneBuilder(Levels[index]);
         }

@@ -8,8 +8,8 @@ using System.Net.Sockets;
 namespace UnityEngine
 {
     public enum NetworkPeerType { Disconnected, Server, Client, Connecting }
-    public enum RPCMode { Server, Others, All, OthersBuffered, AllBuffered }
-    public enum NetworkConnectionError { NoError, ConnectionFailed, AlreadyConnectedToAnotherServer }
+    public enum RPCMode { Server, All, AllBuffered }
+    public enum NetworkConnectionError { NoError, ConnectionFailed }
 
     public struct NetworkPlayer
     {
@@ -58,7 +58,6 @@ namespace UnityEngine
         /// <summary>Waits for the host to answer, as the server at that address would.</summary>
         public static NetworkConnectionError Connect(string ip, int remotePort)
         {
-            if (peerType != NetworkPeerType.Disconnected) return NetworkConnectionError.AlreadyConnectedToAnotherServer;
             peerType = NetworkPeerType.Connecting;
             connectingTo = ip + ":" + remotePort;
             return NetworkConnectionError.NoError;

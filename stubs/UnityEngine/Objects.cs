@@ -40,8 +40,6 @@ namespace UnityEngine
             t.rotation = rotation;
             return clone;
         }
-
-        public override string ToString() { return name; }
     }
 
     public sealed class GameObject : Object
@@ -64,12 +62,12 @@ namespace UnityEngine
         }
 
         public bool activeSelf { get { return active; } }
-        public bool activeInHierarchy { get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
+        internal bool activeInHierarchy { get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
         public void SetActive(bool value) { active = value; }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
-        public Component AddComponent(Type type)
+        internal Component AddComponent(Type type)
         {
             foreach (RequireComponent need in type.GetCustomAttributes(typeof(RequireComponent), true))
                 if (GetComponent(need.type) == null) AddComponent(need.type);
@@ -87,12 +85,12 @@ namespace UnityEngine
             return c;
         }
 
-        public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed); }
+        internal Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed); }
         public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public bool CompareTag(string t) { return tag == t; }
 
-        public void SendMessage(string methodName, object value = null)
+        internal void SendMessage(string methodName, object value = null)
         {
             Host.Send(this, methodName, value == null ? new object[0] : new[] { value });
         }

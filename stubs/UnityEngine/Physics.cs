@@ -39,12 +39,12 @@ namespace UnityEngine
     public class Collision
     {
         public readonly Collider collider;
-        public Collision(Collider other) { collider = other; }
+        internal Collision(Collider other) { collider = other; }
         public GameObject gameObject { get { return collider.gameObject; } }
     }
 
     [Flags]
-    public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8 }
+    public enum RigidbodyConstraints { None = 0, FreezePositionY = 4 }
 
     public class Rigidbody : Component
     {
