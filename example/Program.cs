@@ -12,7 +12,7 @@ public static class Program
 
 	public static void Main(string[] args)
 	{
-		Scenes.Start(args.Contains("--android"));
+		Scenes.Start(args.Contains("--android"), true);
 		Console.WriteLine(Help);
 		Console.Write(Host.Print());
 		string line;
@@ -20,7 +20,7 @@ public static class Program
 		{
 			string[] words = line.Trim().Split(' ', 2);
 			string rest = words.Length > 1 ? words[1] : "";
-			if (words[0] == "quit") return;
+			if (words[0] == "quit") break;
 			try
 			{
 				if (!Run(words[0], rest))
@@ -36,6 +36,8 @@ public static class Program
 			}
 			Console.Write(Host.Print());
 		}
+		// As the engine saves the settings when the program ends.
+		PlayerPrefs.Save();
 	}
 
 	static float[] Numbers(string text)

@@ -14,10 +14,11 @@ public static class Scenes
 	public static readonly Vector3[] Rings = { new Vector3(0, 16, 20), new Vector3(0, 13, 45), new Vector3(0, 10, 70) };
 	public static readonly Vector3 Airdrome2 = new Vector3(0, -0.5f, 105);
 
-	/// <summary>Starts at the menu, as the phone (tilt and touch) or as the editor (keyboard).</summary>
-	public static void Start(bool android)
+	/// <summary>Starts at the menu, as the phone (tilt and touch) or as the editor (keyboard), with empty settings or
+	/// those last saved.</summary>
+	public static void Start(bool android, bool savedSettings = false)
 	{
-		Host.Reset();
+		Host.Reset(savedSettings);
 		Host.Levels = Levels;
 		Host.SceneBuilder = Build;
 		Application.platform = android ? RuntimePlatform.Android : RuntimePlatform.WindowsEditor;

@@ -7,6 +7,7 @@ public class SensorFrontScript : MonoBehaviour {
 
 	public static bool Triggered;
 	void Start () {
+		Triggered = false;
 	
 	}
 	

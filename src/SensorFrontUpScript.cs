@@ -7,6 +7,7 @@ public class SensorFrontUpScript : MonoBehaviour {
 
 	public static bool Triggered;
 	void Start () {
+		Triggered = false;
 	
 	}
 	

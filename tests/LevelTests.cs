@@ -123,6 +123,12 @@ public class FlightEndTests
 		Assert.True(Play.Shows("menuButton") && Play.Shows("restartButton"));
 		Play.Click("nextLevelButton");
 		Assert.Equal("level2", Application.loadedLevelName);
+
+		// The sensors that the last ring was destroyed in start clear on the next level.
+		Play.Hold(KeyCode.LeftAlt, false);
+		Flight.Fly(1000);
+		Assert.True(UserInterface.instance.win);
+		Assert.Equal(2, PlayerPrefs.GetInt("completed"));
 	}
 
 	[Fact]

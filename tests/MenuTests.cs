@@ -25,15 +25,17 @@ public class MenuTests
 
 public class MenuJobTests
 {
-	[Fact]
-	public void ExampleStartsAtTheMenuAndTakesCommands()
+	/// <summary>Runs the example on these commands, from empty settings or those it last saved, and returns what
+	/// it printed.</summary>
+	static string RunExample(string input, bool saved = false)
 	{
+		if (!saved) System.IO.File.Delete(System.IO.Path.Combine(System.AppContext.BaseDirectory, "PlayerPrefs.txt"));
 		System.IO.TextReader oldIn = System.Console.In;
 		System.IO.TextWriter oldOut = System.Console.Out;
 		System.IO.StringWriter screen = new System.IO.StringWriter();
 		try
 		{
-			System.Console.SetIn(new System.IO.StringReader("click 640 320\nshow Model1\nquit\n"));
+			System.Console.SetIn(new System.IO.StringReader(input));
 			System.Console.SetOut(screen);
 			Program.Main(new string[0]);
 		}
@@ -42,7 +44,19 @@ public class MenuJobTests
 			System.Console.SetIn(oldIn);
 			System.Console.SetOut(oldOut);
 		}
-		string text = screen.ToString();
+		return screen.ToString();
+	}
+
+	static string Centre(string text)
+	{
+		Host.Drawn d = Play.Find(text);
+		return string.Format(System.Globalization.CultureInfo.InvariantCulture, "click {0} {1}\n", d.rect.x + d.rect.width / 2, d.rect.y + d.rect.height / 2);
+	}
+
+	[Fact]
+	public void ExampleStartsAtTheMenuAndTakesCommands()
+	{
+		string text = RunExample("click 640 320\nshow Model1\nquit\n");
 		Assert.Contains("== menu", text);
 		Assert.Contains("Button [437.5,292.5 90x90] Level1", text);
 		Assert.Contains("Model1 at (0.0, 0.0, 10.0)", text);
@@ -90,8 +104,14 @@ public class MenuJobTests
 		Assert.True(MusicPlayer.Enabled);
 		Assert.True(Camera.mainCamera.audio.enabled);
 		Assert.Equal(1, PlayerPrefs.GetInt("MusicPlayer"));
+		string musicOff = Centre("MusicButtonOn");
 		Play.Click("BackButton");
 		Assert.True(Play.Shows("Single player"));
+
+		// Saved when the example ends, read back when it starts again.
+		string options = Centre("OptionsButton");
+		RunExample(options + musicOff + "quit\n");
+		Assert.Contains("MusicButtonOff", RunExample(options, true));
 	}
 
 	[Fact]

@@ -15,13 +15,7 @@ static class Play
 
 	public static bool Shows(string text) { return Find(text) != null; }
 
-	/// <summary>Starts the example as a new process would: the scripts' contact flags, which nothing clears when a
-	/// touched ring is destroyed, start clear.</summary>
-	public static void Start(bool android = false)
-	{
-		GroundTriggerScript.Triggered = SensorFrontScript.Triggered = SensorRearScript.Triggered = SensorFrontUpScript.Triggered = false;
-		Scenes.Start(android);
-	}
+	public static void Start(bool android = false) { Scenes.Start(android); }
 
 	/// <summary>Clicks the middle of what shows that text or texture, then lets a frame draw the result.</summary>
 	public static void Click(string text)

@@ -29,8 +29,13 @@ public class SoundTests
 	[Fact]
 	public void MusicPlaysRandomTracksOneAfterAnotherUntilDisabled()
 	{
-		Play.Start();
+		// From a paused level to the menu: time stays stopped, and sound goes on.
+		Play.Level(1, 0);
+		Play.Click("pauseButton");
+		Play.Click("menuButton");
+		Assert.Equal(0f, Time.timeScale);
 		PlaysBothTracksUntilDisabled(Camera.mainCamera.audio, on => MusicPlayer.Enabled = on);
+		Assert.DoesNotContain("click", Host.Print());
 	}
 
 	[Fact]

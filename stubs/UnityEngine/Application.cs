@@ -30,14 +30,23 @@ namespace UnityEngine
         public static void Quit() { Host.QuitAsked = true; }
     }
 
-    /// <summary>Kept in memory for the process.</summary>
+    /// <summary>Kept in memory; Save writes them to PlayerPrefs.txt beside the program, a key=value a line.</summary>
     public static class PlayerPrefs
     {
         internal static readonly Dictionary<string, int> values = new Dictionary<string, int>();
+        static readonly string file = Path.Combine(AppContext.BaseDirectory, "PlayerPrefs.txt");
         public static int GetInt(string key, int defaultValue = 0) { return values.TryGetValue(key, out int v) ? v : defaultValue; }
         public static void SetInt(string key, int value) { values[key] = value; }
         public static bool HasKey(string key) { return values.ContainsKey(key); }
-        public static void Save() { }
+        public static void Save() { File.WriteAllLines(file, values.Select(p => p.Key + "=" + p.Value)); }
+
+        /// <summary>The values last saved, or none.</summary>
+        internal static void Load()
+        {
+            values.Clear();
+            if (!File.Exists(file)) return;
+            foreach (string[] pair in File.ReadAllLines(file).Select(line => line.Split('='))) values[pair[0]] = int.Parse(pair[1]);
+        }
     }
 
     public class AudioClip : Object

@@ -44,14 +44,16 @@ namespace UnityEngine
         /// <summary>What the last OnGUI pass drew.</summary>
         public static IReadOnlyList<Drawn> Drawing { get { return GUI.drawn; } }
 
-        /// <summary>Empties the scene and the engine's state: settings, input, time, network.</summary>
-        public static void Reset()
+        /// <summary>Empties the scene and the engine's state: settings (or, with savedSettings, those last saved),
+        /// input, time, network.</summary>
+        public static void Reset(bool savedSettings = false)
         {
             objects.Clear();
             toDestroy.Clear();
             levelToLoad = -1;
             Keys.Clear();
             PlayerPrefs.values.Clear();
+            if (savedSettings) PlayerPrefs.Load();
             Time.timeScale = 1;
             Input.acceleration = Vector3.zero;
             Input.touches = new Touch[0];
@@ -70,7 +72,8 @@ namespace UnityEngine
 
         public static void Frame()
         {
-            Time.deltaTime = 0.02f * Time.timeScale;
+            const float step = 0.02f;
+            Time.deltaTime = step * Time.timeScale;
             StartAll();
             if (Time.timeScale > 0)
             {
@@ -82,7 +85,8 @@ namespace UnityEngine
             GUI.BeginPass();
             SendAll("OnGUI");
             GUI.click = null;
-            foreach (AudioSource source in Active<AudioSource>().ToList()) source.Advance(Time.deltaTime);
+            // Sound ignores the time scale; animations follow it.
+            foreach (AudioSource source in Active<AudioSource>().ToList()) source.Advance(step);
             foreach (Animation animation in Active<Animation>().ToList()) animation.Advance(Time.deltaTime);
             foreach (Object o in toDestroy) MarkDestroyed(o);
             toDestroy.Clear();
