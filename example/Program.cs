@@ -8,7 +8,7 @@ using UnityEngine;
 public static class Program
 {
 	const string Help = "commands: frames N, click X Y, type TEXT, key NAME, release NAME, tilt X Y Z, touch X Y, untouch, pick NAME, show NAME, "
-		+ "answer yes|no, join ADDRESS PING, remote N, sync, quit";
+		+ "answer yes|no, join ADDRESS PING, rpc NAME, remote N, sync, quit";
 
 	public static void Main(string[] args)
 	{
@@ -91,13 +91,16 @@ public static class Program
 				string[] join = rest.Split(' ');
 				Host.JoinClient(join[0], int.Parse(join[1]));
 				break;
+			case "rpc":
+				Host.ServerRPC(rest);
+				break;
 			case "remote":
 				GameObject[] airs = GameObject.Find("NetworkGameController").GetComponent<NetworkGameController>().airs;
 				Host.RemoteInstantiate(airs[int.Parse(rest)], Scenes.PlaneStart, Quaternion.identity);
 				break;
 			case "sync":
 				// This player's plane sends its pose to every remote copy.
-				NetworkView[] views = GameObject.FindGameObjectsWithTag("networkPlane").Select(p => p.GetComponent<NetworkView>()).ToArray();
+				NetworkView[] views = GameObject.FindGameObjectsWithTag("networkPlane").Select(p => p.GetComponent<NetworkView>()).Where(v => v != null).ToArray();
 				foreach (NetworkView remote in views.Where(v => !v.isMine))
 					Host.SendState(views.First(v => v.isMine), remote);
 				break;

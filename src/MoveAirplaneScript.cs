@@ -46,8 +46,9 @@ public class MoveAirplaneScript : MonoBehaviour {
 		
 	void Start()
     {
-		// Set in Start, so the last plane to start owns Instance.
-		Instance = this;
+		// Only this player's plane, or any plane offline, owns Instance, as in FixedUpdate.
+		if (networkView != null && networkView.isMine || Network.peerType == NetworkPeerType.Disconnected)
+			Instance = this;
 		startAltitude = transform.position.y;
 		nView = networkView;
 		tform = transform;

@@ -25,28 +25,6 @@ public class MenuTests
 
 public class MenuJobTests
 {
-	/// <summary>Runs the example on these commands, from empty settings or those it last saved, and returns what
-	/// it printed.</summary>
-	static string RunExample(string input, bool saved = false)
-	{
-		if (!saved) System.IO.File.Delete(System.IO.Path.Combine(System.AppContext.BaseDirectory, "PlayerPrefs.txt"));
-		System.IO.TextReader oldIn = System.Console.In;
-		System.IO.TextWriter oldOut = System.Console.Out;
-		System.IO.StringWriter screen = new System.IO.StringWriter();
-		try
-		{
-			System.Console.SetIn(new System.IO.StringReader(input));
-			System.Console.SetOut(screen);
-			Program.Main(new string[0]);
-		}
-		finally
-		{
-			System.Console.SetIn(oldIn);
-			System.Console.SetOut(oldOut);
-		}
-		return screen.ToString();
-	}
-
 	static string Centre(string text)
 	{
 		Host.Drawn d = Play.Find(text);
@@ -56,7 +34,7 @@ public class MenuJobTests
 	[Fact]
 	public void ExampleStartsAtTheMenuAndTakesCommands()
 	{
-		string text = RunExample("click 640 320\nshow Model1\nquit\n");
+		string text = Play.Example("click 640 320\nshow Model1\nquit\n");
 		Assert.Contains("== menu", text);
 		Assert.Contains("Button [437.5,292.5 90x90] Level1", text);
 		Assert.Contains("Model1 at (0.0, 0.0, 10.0)", text);
@@ -110,8 +88,8 @@ public class MenuJobTests
 
 		// Saved when the example ends, read back when it starts again.
 		string options = Centre("OptionsButton");
-		RunExample(options + musicOff + "quit\n");
-		Assert.Contains("MusicButtonOff", RunExample(options, true));
+		Play.Example(options + musicOff + "quit\n");
+		Assert.Contains("MusicButtonOff", Play.Example(options, true));
 	}
 
 	[Fact]

@@ -1,4 +1,6 @@
+using System.Globalization;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -54,10 +56,16 @@ public class NetworkTests
 		Assert.True(Play.Shows("Put server IP adress here"));
 		Host.Drawn field = Host.Drawing.Single(d => d.kind == "TextField");
 		Host.Click(field.rect.x + 5, field.rect.y + 5);
-		Host.Type(new string('\b', 20) + "127.0.0.1");
+		Host.Type(new string('\b', 20));
+		Host.Frames(2);
+		Assert.Equal("\"\" (focused)", Host.Drawing.Single(d => d.kind == "TextField").text);
+		Play.Click("Connect to server");
+		Assert.Equal(NetworkPeerType.Disconnected, Network.peerType);
+		Assert.True(Play.Shows("Disconnected"));
+
+		Host.Type("127.0.0.1");
 		Host.Frames(2);
 		Assert.Equal("\"127.0.0.1\" (focused)", Host.Drawing.Single(d => d.kind == "TextField").text);
-
 		Play.Click("Connect to server");
 		Assert.True(Play.Shows("Connecting"));
 		Host.AnswerConnect(false);
@@ -75,6 +83,17 @@ public class NetworkTests
 		Assert.True(Play.Shows("Put server IP adress here") && Play.Shows("Connect to server"));
 		Play.Click("Back");
 		Assert.True(Play.Shows("Create server"));
+
+		// The server starts the game: its RPC loads the network game here, where a column picks a plane.
+		Play.Click("Join to server");
+		Play.Click("Connect to server");
+		Host.AnswerConnect(true);
+		Host.ServerRPC("StartGame");
+		Host.Frame();
+		Assert.Equal("NetworkGame", Application.loadedLevelName);
+		Host.Click(200, 650);
+		Host.Frames(2);
+		Assert.True(MoveAirplaneScript.Instance.networkView.isMine);
 	}
 
 	[Fact]
@@ -92,20 +111,35 @@ public class NetworkTests
 		Assert.NotEqual(Scenes.PlaneStart, plane.transform.position);
 	}
 
-	[Fact]
-	public void RemoteCopiesFollowTheOwnersPose()
+	/// <summary>The example hosts a game, picks the first column's plane and takes off; remote players' planes 1 and 2
+	/// appear where this one started; it flies nose down for 100 frames, then the commands given. This player's plane
+	/// comes first.</summary>
+	static GameObject[] FlyAmongRemotePlanes(string then, out string screen)
 	{
-		GameObject plane = NetworkGame(0);
-		Play.Hold(KeyCode.LeftControl);
-		Host.Frames(400);
-		GameObject airs = GameObject.Find("NetworkGameController");
-		GameObject copy = Host.RemoteInstantiate(airs.GetComponent<NetworkGameController>().airs[2], new Vector3(30, 5, 0), Quaternion.Euler(0, 90, 0));
-		Host.Frame();
-		Vector3 sent = plane.transform.position, sentForward = plane.transform.forward;
-		float before = (copy.transform.position - sent).magnitude, turned = Vector3.Angle(copy.transform.forward, sentForward);
-		Host.SendState(plane.GetComponent<NetworkView>(), copy.GetComponent<NetworkView>());
-		Host.Frames(50);
-		Assert.InRange((copy.transform.position - sent).magnitude, 0, before / 2);
-		Assert.InRange(Vector3.Angle(copy.transform.forward, sentForward), 0, turned / 2);
+		screen = Play.Example("click 590 470\nclick 750 360\nclick 640 216\nclick 640 504\nclick 200 650\n"
+			+ "key LeftControl\nframes 700\nremote 1\nremote 2\nkey UpArrow\nframes 100\n" + then);
+		Assert.DoesNotContain("Game over", screen);
+		GameObject[] planes = GameObject.FindGameObjectsWithTag("networkPlane").Where(p => p.GetComponent<NetworkView>() != null)
+			.OrderBy(p => !p.GetComponent<NetworkView>().isMine).ToArray();
+		Assert.Equal(3, planes.Length);
+		Assert.Same(planes[0], MoveAirplaneScript.Instance.gameObject);
+		Assert.InRange(planes[0].transform.eulerAngles.x, 30, 90);
+		return planes;
+	}
+
+	[Fact]
+	public void RemotePlanesStayUntilTheOwnersPoseComesThenTakeIt()
+	{
+		foreach (GameObject copy in FlyAmongRemotePlanes("", out _).Skip(1))
+			Assert.InRange((copy.transform.position - Scenes.PlaneStart).magnitude, 0, 0.01f);
+
+		GameObject[] planes = FlyAmongRemotePlanes("show Plane(Clone)\nsync\nframes 300\n", out string screen);
+		float[] sent = Regex.Matches(screen, @"Plane\(Clone\) at \((.*), (.*), (.*)\) turned \((.*), .*, .*\)").Single().Groups
+			.Cast<Group>().Skip(1).Select(g => float.Parse(g.Value, CultureInfo.InvariantCulture)).ToArray();
+		foreach (GameObject copy in planes.Skip(1))
+		{
+			Assert.InRange((copy.transform.position - new Vector3(sent[0], sent[1], sent[2])).magnitude, 0, 0.3f);
+			Assert.Equal(sent[3], copy.transform.eulerAngles.x, 0.3f);
+		}
 	}
 }

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -16,6 +18,28 @@ static class Play
 	public static bool Shows(string text) { return Find(text) != null; }
 
 	public static void Start(bool android = false) { Scenes.Start(android); }
+
+	/// <summary>Runs the example on these commands, from empty settings or those it last saved, and returns what
+	/// it printed.</summary>
+	public static string Example(string input, bool saved = false)
+	{
+		if (!saved) File.Delete(Path.Combine(AppContext.BaseDirectory, "PlayerPrefs.txt"));
+		TextReader oldIn = Console.In;
+		TextWriter oldOut = Console.Out;
+		StringWriter screen = new StringWriter();
+		try
+		{
+			Console.SetIn(new StringReader(input));
+			Console.SetOut(screen);
+			Program.Main(new string[0]);
+		}
+		finally
+		{
+			Console.SetIn(oldIn);
+			Console.SetOut(oldOut);
+		}
+		return screen.ToString();
+	}
 
 	/// <summary>Clicks the middle of what shows that text or texture, then lets a frame draw the result.</summary>
 	public static void Click(string text)

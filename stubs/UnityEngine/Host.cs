@@ -15,6 +15,7 @@ namespace UnityEngine
         internal static readonly List<GameObject> objects = new List<GameObject>();
         static readonly List<Object> toDestroy = new List<Object>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
+        static readonly List<GameObject> firstStates = new List<GameObject>();
         internal static int levelToLoad = -1;
 
         /// <summary>The build list of level names.</summary>
@@ -50,6 +51,7 @@ namespace UnityEngine
         {
             objects.Clear();
             toDestroy.Clear();
+            firstStates.Clear();
             levelToLoad = -1;
             Keys.Clear();
             PlayerPrefs.values.Clear();
@@ -75,6 +77,8 @@ namespace UnityEngine
             const float step = 0.02f;
             Time.deltaTime = step * Time.timeScale;
             StartAll();
+            foreach (GameObject copy in firstStates) Deliver(copy, copy);
+            firstStates.Clear();
             if (Time.timeScale > 0)
             {
                 SendAll("FixedUpdate");
@@ -141,21 +145,33 @@ namespace UnityEngine
             SendAll("OnPlayerConnected", p);
         }
 
-        /// <summary>A remote player's copy of a networked object: its views are not this player's.</summary>
+        /// <summary>A remote player's copy of a networked object: its views are not this player's. Once it has
+        /// started, the owner's first state arrives: the pose it appeared at.</summary>
         public static GameObject RemoteInstantiate(GameObject prefab, Vector3 position, Quaternion rotation)
         {
             GameObject copy = (GameObject)Object.Instantiate(prefab, position, rotation);
             foreach (NetworkView view in copy.components.OfType<NetworkView>()) view.isMine = false;
+            firstStates.Add(copy);
             return copy;
         }
 
         /// <summary>One state update: the sender's scripts write a BitStream, the receiver's read it.</summary>
-        public static void SendState(NetworkView from, NetworkView to)
+        public static void SendState(NetworkView from, NetworkView to) { Deliver(from.gameObject, to.gameObject); }
+
+        static void Deliver(GameObject from, GameObject to)
         {
             BitStream stream = new BitStream { isWriting = true };
-            Send(from.gameObject, "OnSerializeNetworkView", stream, new NetworkMessageInfo());
+            Send(from, "OnSerializeNetworkView", stream, new NetworkMessageInfo());
             stream.isWriting = false;
-            Send(to.gameObject, "OnSerializeNetworkView", stream, new NetworkMessageInfo());
+            Send(to, "OnSerializeNetworkView", stream, new NetworkMessageInfo());
+        }
+
+        /// <summary>The remote server's RPC reaches this client: the named [RPC] method runs on each object with a
+        /// NetworkView.</summary>
+        public static void ServerRPC(string name)
+        {
+            if (!Network.isClient) return;
+            foreach (NetworkView view in Active<NetworkView>().ToList()) Send(view.gameObject, name);
         }
 
         /// <summary>The screen: the level, what OnGUI drew, the GUITexts shown and the clips playing.</summary>

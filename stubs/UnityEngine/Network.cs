@@ -9,7 +9,7 @@ namespace UnityEngine
 {
     public enum NetworkPeerType { Disconnected, Server, Client, Connecting }
     public enum RPCMode { Server, All, AllBuffered }
-    public enum NetworkConnectionError { NoError, ConnectionFailed }
+    public enum NetworkConnectionError { NoError, ConnectionFailed, EmptyConnectTarget }
 
     public struct NetworkPlayer
     {
@@ -55,9 +55,10 @@ namespace UnityEngine
             return NetworkConnectionError.NoError;
         }
 
-        /// <summary>Waits for the host to answer, as the server at that address would.</summary>
+        /// <summary>Waits for the host to answer, as the server at that address would; no host is refused at once.</summary>
         public static NetworkConnectionError Connect(string ip, int remotePort)
         {
+            if (string.IsNullOrEmpty(ip)) return NetworkConnectionError.EmptyConnectTarget;
             peerType = NetworkPeerType.Connecting;
             connectingTo = ip + ":" + remotePort;
             return NetworkConnectionError.NoError;
