@@ -40,10 +40,9 @@ namespace UnityEngine
         public static bool HasKey(string key) { return values.ContainsKey(key); }
         public static void Save() { File.WriteAllLines(file, values.Select(p => p.Key + "=" + p.Value)); }
 
-        /// <summary>The values last saved, or none.</summary>
+        /// <summary>Adds the values last saved, if any.</summary>
         internal static void Load()
         {
-            values.Clear();
             if (!File.Exists(file)) return;
             foreach (string[] pair in File.ReadAllLines(file).Select(line => line.Split('='))) values[pair[0]] = int.Parse(pair[1]);
         }

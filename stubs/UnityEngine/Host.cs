@@ -110,11 +110,10 @@ namespace UnityEngine
         public static void Type(string text) { GUI.typed = (GUI.typed ?? "") + text; }
 
         /// <summary>Clicks the named 3D object.</summary>
-        public static bool Pick(string name)
+        public static void Pick(string name)
         {
             GameObject go = GameObject.Find(name);
             if (go != null) go.SendMessage("OnMouseDown");
-            return go != null;
         }
 
         /// <summary>The server that Network.Connect waits on accepts or refuses.</summary>
