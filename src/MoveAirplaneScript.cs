@@ -139,7 +139,7 @@ public class MoveAirplaneScript : MonoBehaviour {
             }
             else if (transform.rotation.eulerAngles.x > 180)
             {
-                transform.Rotate(new Vector3(-Time.deltaTime, 0, 0));
+                transform.Rotate(new Vector3(Time.deltaTime, 0, 0));
             }
             speed -= Time.deltaTime;
         }
@@ -168,13 +168,13 @@ public class MoveAirplaneScript : MonoBehaviour {
             positiony = transform.position.y;
             positionz = transform.position.z;
 
-            // Nose-down input is applied above MinFlySpeed. Below MinFlySpeed it is applied only
-            // when airborne.
+            // Nose-down input is applied above MinFlySpeed. At or below MinFlySpeed it is applied
+            // only when airborne.
             if (ControlScript.Vertical <= 0 && speed > MinFlySpeed)
             {
                 transform.Rotate(ControlScript.Vertical * Time.deltaTime * 20, 0, 0);
             }
-            else if (!GroundTriggerScript.Triggered && speed < MinFlySpeed)
+            else if (!GroundTriggerScript.Triggered && speed <= MinFlySpeed)
             {
                 transform.Rotate(ControlScript.Vertical * Time.deltaTime * 20, 0, 0);
             }
@@ -298,11 +298,10 @@ public class MoveAirplaneScript : MonoBehaviour {
             // With no throttle input, speed within 5 above MinFlySpeed snaps to MinFlySpeed.
             if (!GroundTriggerScript.Triggered && !ControlScript.SpeedUp && !ControlScript.SpeedDown && speed > MinFlySpeed && speed < MinFlySpeed + 5)
                 speed = MinFlySpeed;
-            // With no throttle input, speed strictly between MinFlySpeed and MinFlySpeed + 100
-            // rises at 240 per second. Above that it falls, so speed settles near 115 with the
-            // defaults.
+            // With no throttle input, speed above MinFlySpeed falls at 240 per second; in the air
+            // the line above then snaps it to MinFlySpeed.
             if (!ControlScript.SpeedUp && !ControlScript.SpeedDown && speed > MinFlySpeed && speed < MinFlySpeed + 100)
-                speed += Time.deltaTime * 4 * 60;
+                speed -= Time.deltaTime * 4 * 60;
             if (!ControlScript.SpeedUp && !ControlScript.SpeedDown && speed > MinFlySpeed && speed > MinFlySpeed + 100)
                 speed -= Time.deltaTime * 4 * 60;
 

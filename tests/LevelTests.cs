@@ -57,6 +57,15 @@ public class LevelTests
 		Play.Hold(KeyCode.LeftAlt);
 		Host.Frames(10);
 		Assert.True(plane.speed < speed);
+
+		// With no throttle, speed settles at flying speed, where pitch still answers.
+		Play.Hold(KeyCode.LeftArrow, false);
+		Play.Hold(KeyCode.LeftAlt, false);
+		Host.Frames(50);
+		Assert.Equal(plane.MinFlySpeed, plane.speed);
+		Play.Hold(KeyCode.DownArrow);
+		Host.Frames(10);
+		Assert.InRange(plane.transform.eulerAngles.x, 350, 358);
 	}
 }
 
