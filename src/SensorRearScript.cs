@@ -1,11 +1,13 @@
 using UnityEngine;
 
 /// <summary>
-/// The static flag is shared by every instance, so the last enter or exit from any sensor wins.
+/// The static flag is shared by every instance, so the last enter or exit from any sensor wins. An exit
+/// clears it only when nothing else is still inside that sensor.
 /// </summary>
 public class SensorRearScript : MonoBehaviour {
 
 	public static bool Triggered;
+	int inside;
 	void Start () {
 		Triggered = false;
 	
@@ -16,9 +18,11 @@ public class SensorRearScript : MonoBehaviour {
 	
 	}
 	void OnTriggerEnter(Collider other) {
+		inside++;
 		Triggered = true;
 	}
 	void OnTriggerExit(Collider other) {
-		Triggered = false;
+		inside--;
+		Triggered = inside > 0;
 	}
 }

@@ -29,6 +29,40 @@ public class RulesTests
 	}
 
 	[Fact]
+	public void SensorsStayOnWhileAnythingIsStillInside()
+	{
+		Play.Level(1, 0);
+		Play.Plane.transform.position += new Vector3(0, 50, 0);
+		Host.Frame();
+		var sensors = new System.Collections.Generic.Dictionary<string, Func<bool>> {
+			{ "SensorFront", () => SensorFrontScript.Triggered },
+			{ "SensorRear", () => SensorRearScript.Triggered },
+			{ "SensorFrontUp", () => SensorFrontUpScript.Triggered } };
+		foreach (var sensor in sensors)
+		{
+			Vector3 at = GameObject.Find(sensor.Key).transform.position;
+			GameObject first = Stone(at), second = Stone(at);
+			Host.Frame();
+			second.transform.position += new Vector3(0, 10, 0);
+			Host.Frame();
+			Assert.True(sensor.Value(), sensor.Key);
+			first.transform.position += new Vector3(0, 10, 0);
+			Host.Frame();
+			Assert.False(sensor.Value(), sensor.Key);
+		}
+	}
+
+	static GameObject Stone(Vector3 at)
+	{
+		GameObject stone = new GameObject("Stone");
+		stone.transform.position = at;
+		BoxCollider box = stone.AddComponent<BoxCollider>();
+		box.size = new Vector3(0.1f, 0.1f, 0.1f);
+		box.isTrigger = true;
+		return stone;
+	}
+
+	[Fact]
 	public void InTheAirBrakesStopAtFlyingSpeedUntilTheLastRing()
 	{
 		Play.Level(1, 0);
