@@ -301,7 +301,7 @@ public class MainMenu : MonoBehaviour {
 			
 			// The visible button is drawn from textures above; this invisible button only detects
 			// the click.
-			return GUI.Button(onePlayerRect, new Texture2D(1,1), new GUIStyle());
+			return GUI.Button(onePlayerRect, "", new GUIStyle());
 		
 		case "MP":
 			GUI.DrawTexture( new Rect(twoPlayerRect.x - Interface.defaultButtonSizeX*1.5f, twoPlayerRect.y, Interface.defaultButtonSizeX*1.5f, twoPlayerRect.height), LeftPlayPart);
@@ -313,7 +313,7 @@ public class MainMenu : MonoBehaviour {
 			GUI.Label(new Rect(twoPlayerRect.x + ShadowShift, twoPlayerRect.y + ShadowShift, twoPlayerRect.width, twoPlayerRect.height*0.9f), Interface.GetString("Multiplayer"), shadow_text_style);
 			GUI.Label(new Rect(twoPlayerRect.x, twoPlayerRect.y, twoPlayerRect.width, twoPlayerRect.height*0.9f), Interface.GetString("Multiplayer"), text_style);
 			
-			return GUI.Button(twoPlayerRect, new Texture2D(1,1), new GUIStyle());
+			return GUI.Button(twoPlayerRect, "", new GUIStyle());
 		}
 		
 		return false;

@@ -365,14 +365,16 @@ public class UserInterface : MonoBehaviour
 			if (touch.position.x >= leftButton.x && touch.position.x <= (leftButton.x + leftButton.width) &&
 			    touch.position.y >= (Screen.height - leftButton.y - leftButton.height) && touch.position.y <= (Screen.height - leftButton.y))
 			{
-				// Added once per touch per OnGUI call, which may run several times a frame, so two
-				// fingers steer twice as hard.
-				ControlScript.HandledHorizontal -= ControlScript.Instance.HorizontalSens;
+				// Added once per touch a frame, in the repaint pass of OnGUI, so two fingers steer
+				// twice as hard.
+				if (Event.current.type == EventType.Repaint)
+					ControlScript.HandledHorizontal -= ControlScript.Instance.HorizontalSens;
 			}
 			if (touch.position.x >= rightButton.x && touch.position.x <= (rightButton.x + rightButton.width) &&
 				touch.position.y >= (Screen.height - rightButton.y - rightButton.height) && (touch.position.y <= Screen.height - rightButton.y))
 			{
-				ControlScript.HandledHorizontal += ControlScript.Instance.HorizontalSens;
+				if (Event.current.type == EventType.Repaint)
+					ControlScript.HandledHorizontal += ControlScript.Instance.HorizontalSens;
 			}
 		}
 	}

@@ -98,6 +98,15 @@ namespace UnityEngine
         public string text = "";
     }
 
+    /// <summary>What an OnGUI pass handles. The stand-in runs one pass a frame, the repaint.</summary>
+    public class Event
+    {
+        public static Event current { get; } = new Event();
+        public EventType type { get { return EventType.Repaint; } }
+    }
+
+    public enum EventType { Repaint }
+
     public static class GUI
     {
         public static GUISkin skin = new GUISkin();
