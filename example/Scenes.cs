@@ -171,7 +171,7 @@ public static class Scenes
 		if (plane.CompareTag("networkPlane")) part.tag = plane.tag;
 	}
 
-	static GameObject Box(string name, Vector3 position, Vector3 size, bool trigger)
+	public static GameObject Box(string name, Vector3 position, Vector3 size, bool trigger)
 	{
 		GameObject box = new GameObject(name);
 		box.transform.position = position;

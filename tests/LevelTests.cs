@@ -97,11 +97,7 @@ public class FlightEndTests
 	{
 		Play.Level(1, 0);
 		Host.Frames(Flight.Boarding);
-		GameObject touchedByTheBodyOnly = new GameObject("Circle");
-		touchedByTheBodyOnly.transform.position = Play.Plane.transform.position + new Vector3(0, 0.4f, -0.5f);
-		BoxCollider box = touchedByTheBodyOnly.AddComponent<BoxCollider>();
-		box.size = new Vector3(0.5f, 0.1f, 0.5f);
-		box.isTrigger = true;
+		GameObject touchedByTheBodyOnly = Scenes.Box("Circle", Play.Plane.transform.position + new Vector3(0, 0.4f, -0.5f), new Vector3(0.5f, 0.1f, 0.5f), true);
 		touchedByTheBodyOnly.AddComponent<Circle>();
 		Host.Frames(2);
 		Assert.True(touchedByTheBodyOnly != null);

@@ -52,15 +52,7 @@ public class RulesTests
 		}
 	}
 
-	static GameObject Stone(Vector3 at)
-	{
-		GameObject stone = new GameObject("Stone");
-		stone.transform.position = at;
-		BoxCollider box = stone.AddComponent<BoxCollider>();
-		box.size = new Vector3(0.1f, 0.1f, 0.1f);
-		box.isTrigger = true;
-		return stone;
-	}
+	static GameObject Stone(Vector3 at) { return Scenes.Box("Stone", at, new Vector3(0.1f, 0.1f, 0.1f), true); }
 
 	[Fact]
 	public void InTheAirBrakesStopAtFlyingSpeedUntilTheLastRing()
