@@ -13,9 +13,9 @@ namespace UnityEngine
         {
             get
             {
-                for (Transform t = transform; t != null; t = t.parent)
-                    if (t.GetComponent<Rigidbody>() != null) return t.GetComponent<Rigidbody>();
-                return null;
+                Rigidbody body = null;
+                for (Transform t = transform; t != null && body == null; t = t.parent) body = t.GetComponent<Rigidbody>();
+                return body;
             }
         }
 
@@ -79,12 +79,13 @@ namespace UnityEngine
             foreach (Rigidbody body in Host.Active<Rigidbody>()) body.Step(dt);
 
             List<Collider> colliders = Host.Active<Collider>().ToList();
+            List<Rigidbody> bodies = colliders.Select(c => c.attachedRigidbody).ToList();
             HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     Collider a = colliders[i], b = colliders[j];
-                    Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+                    Rigidbody ra = bodies[i], rb = bodies[j];
                     if ((ra == null && rb == null) || (object)ra == rb) continue;
                     if (a.Overlaps(b)) now.Add((a, b));
                 }
