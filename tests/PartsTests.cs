@@ -135,7 +135,7 @@ public class PartsTests
 		Quaternion rest = rotator.transform.rotation;
 		Host.Frames(20);
 		Assert.Equal(rest, rotator.transform.rotation);
-		Assert.InRange(Vector3.Angle(rotator.transform.up, new Vector3(0, 1, 0)), 0, 1);
+		Assert.InRange(Vector3.Angle(rotator.transform.up, Vector3.up), 0, 1);
 	}
 
 	[Fact]

@@ -11,6 +11,9 @@ namespace UnityEngine
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
 
         public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
+        public static Vector3 right { get { return new Vector3(1, 0, 0); } }
+        public static Vector3 up { get { return new Vector3(0, 1, 0); } }
+        public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
 
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
         internal Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
@@ -89,7 +92,7 @@ namespace UnityEngine
         /// <summary>Applied z, then x, then y.</summary>
         public static Quaternion Euler(float x, float y, float z)
         {
-            return AngleAxis(y, new Vector3(0, 1, 0)) * AngleAxis(x, new Vector3(1, 0, 0)) * AngleAxis(z, new Vector3(0, 0, 1));
+            return AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
         }
 
         internal static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
@@ -135,8 +138,8 @@ namespace UnityEngine
         {
             Vector3 f = forward.normalized;
             if (f.magnitude < 0.5f) return identity;
-            Vector3 r = Vector3.Cross(new Vector3(0, 1, 0), f).normalized;
-            if (r.magnitude < 0.5f) r = new Vector3(1, 0, 0);
+            Vector3 r = Vector3.Cross(Vector3.up, f).normalized;
+            if (r.magnitude < 0.5f) r = Vector3.right;
             Vector3 u = Vector3.Cross(f, r);
             float m00 = r.x, m10 = r.y, m20 = r.z, m01 = u.x, m11 = u.y, m21 = u.z, m02 = f.x, m12 = f.y, m22 = f.z;
             float trace = m00 + m11 + m22;
