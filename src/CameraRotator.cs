@@ -18,33 +18,25 @@ public class CameraRotator : MonoBehaviour {
 	void Update () {
 		if (enable == false) return;
 
-		Vector3 up = new Vector3(0, 0, 1);
-
 		switch (mode) {
 		case 1: 
-			transform.RotateAroundLocal(up, -Speed * Time.deltaTime);
-
-			var rotation = transform.rotation;
-			Vector3 euler = rotation.eulerAngles;
+			transform.RotateAroundLocal(Vector3.forward, -Speed * Time.deltaTime);
 
 			// Euler z wraps to near 360 for small negative angles; with Angle 2 the switch happens
 			// once z drops below 358.
-			if (euler.z < 360f - Angle) {
+			if (transform.rotation.eulerAngles.z < 360f - Angle) {
 				mode = 2;
 			}
 			break;
 
 		case 2:
-			transform.RotateAroundLocal(up, Speed * Time.deltaTime);
+			transform.RotateAroundLocal(Vector3.forward, Speed * Time.deltaTime);
 
-			var cRotation = transform.rotation;
-			Vector3 cEuler = cRotation.eulerAngles;
+			Vector3 euler = transform.rotation.eulerAngles;
 
 			// Values under 180 mean the roll has crossed back past zero to the positive side.
-			if (cEuler.z < 180) {
-				var rotation1 = transform.rotation;
-				Vector3 euler1 = rotation1.eulerAngles;
-				if (euler1.z > Angle) {
+			if (euler.z < 180) {
+				if (euler.z > Angle) {
 					mode = 3;
 				}
 			}
@@ -52,13 +44,9 @@ public class CameraRotator : MonoBehaviour {
 			break;
 
 		case 3:
-			
-			var rotation0 = transform.rotation;
-			Vector3 euler0 = rotation0.eulerAngles;
-
 			// Stops once z reaches zero or wraps above 180.
-			if (euler0.z > 0f && transform.rotation.eulerAngles.z < 180) {
-				transform.RotateAroundLocal(up, - Speed * Time.deltaTime);
+			if (transform.rotation.eulerAngles.z > 0f && transform.rotation.eulerAngles.z < 180) {
+				transform.RotateAroundLocal(Vector3.forward, - Speed * Time.deltaTime);
 			}
 			else {
 				mode = 4;
