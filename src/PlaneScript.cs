@@ -34,7 +34,7 @@ public class PlaneScript : MonoBehaviour {
     /// <summary>
     /// Counts as grounded within 0.25 units above CurrentGroundLevel.
     /// </summary>
-    bool onGround { get { return transform.position.y < CurrentGroundLevel + .25f ? true : false; } }
+    bool onGround { get { return transform.position.y < CurrentGroundLevel + .25f; } }
     Vector3 localVelocity { get { return transform.InverseTransformDirection(rigidbody.velocity); } }
 	// Use this for initialization
     private float acceleration;
@@ -42,7 +42,7 @@ public class PlaneScript : MonoBehaviour {
     private float verticalRealAngleChange;
     private float horizontalAngleChange;
     private float horizontalRealAngleChange;
-    private float hc;
+    private float heightCoeff;
     private float angleCoeff;
     private float strafeAngle;
 
@@ -147,7 +147,7 @@ public class PlaneScript : MonoBehaviour {
             // speed/MaxSpeed.
             if (localVelocity.z > MinFlySpeed)
             {
-                transform.RotateAroundLocal(new Vector3(1, 0, 0), -FlyingCoeff * (localVelocity.z / MaxSpeed));
+                transform.RotateAroundLocal(Vector3.right, -FlyingCoeff * (localVelocity.z / MaxSpeed));
             }
         }
     }
@@ -164,7 +164,7 @@ public class PlaneScript : MonoBehaviour {
         float currentAngle = transform.localRotation.eulerAngles.x;
         if (currentAngle > MaxVerticalAngle || currentAngle < MinVerticalAngle)
         {
-            transform.RotateAroundLocal(new Vector3(1, 0, 0), newAngle);
+            transform.RotateAroundLocal(Vector3.right, newAngle);
         }
         else
         {
@@ -176,12 +176,12 @@ public class PlaneScript : MonoBehaviour {
             if (currentAngle < averageAngle)
             {
                 if (newAngle < 0)
-                    transform.RotateAroundLocal(new Vector3(1, 0, 0), newAngle);
+                    transform.RotateAroundLocal(Vector3.right, newAngle);
             }
             else
             {
                 if (newAngle > 0)
-                    transform.RotateAroundLocal(new Vector3(1, 0, 0), newAngle);
+                    transform.RotateAroundLocal(Vector3.right, newAngle);
             }
         }
     }
@@ -191,28 +191,26 @@ public class PlaneScript : MonoBehaviour {
        
 
         // если выходим за пределы, то можем вращтаься только в положительную сторону
-        float oldStrafeAngle = 0;
-       
         float currentAngle = transform.localRotation.eulerAngles.z;
 
         // Same rule as pitch, applied to roll (euler z).
         if (currentAngle > MaxHorizontalAngle || currentAngle < MinHorizontalAngle)
         {
-            transform.RotateAroundLocal(new Vector3(0, 0, 1), horizontalRealAngleChange);
+            transform.RotateAroundLocal(Vector3.forward, horizontalRealAngleChange);
         }
         else
         {
             // если нет, то можем менять угол повоторота только к среднему
-            float Average = (MaxHorizontalAngle - MinHorizontalAngle) / 2 + MinHorizontalAngle;
-            if (currentAngle < Average)
+            float averageAngle = (MaxHorizontalAngle - MinHorizontalAngle) / 2 + MinHorizontalAngle;
+            if (currentAngle < averageAngle)
             {
                 if (horizontalRealAngleChange < 0)
-                    transform.RotateAroundLocal(new Vector3(0, 0, 1), horizontalRealAngleChange);
+                    transform.RotateAroundLocal(Vector3.forward, horizontalRealAngleChange);
             }
             else
             {
                 if (horizontalRealAngleChange > 0)
-                    transform.RotateAroundLocal(new Vector3(0, 0, 1), horizontalRealAngleChange);
+                    transform.RotateAroundLocal(Vector3.forward, horizontalRealAngleChange);
             }
         }
 
@@ -230,7 +228,7 @@ public class PlaneScript : MonoBehaviour {
         }
         // On the ground strafeAngle keeps whatever StrafeLeft or StrafeRight last set.
         if (strafeAngle != 0)
-            transform.RotateAroundLocal(new Vector3(0, 1, 0), strafeAngle );
+            transform.RotateAroundLocal(Vector3.up, strafeAngle );
     }
 
     private void DebugInfo()
@@ -254,7 +252,7 @@ public class PlaneScript : MonoBehaviour {
             "Position: " + transform.position + "\n" +
             "Rotation: " + transform.localRotation.eulerAngles + "\n" +
             "Angle: " + verticalRealAngleChange + "\n" +
-            "HC: " + hc + "\n" +
+            "HC: " + heightCoeff + "\n" +
             "AngleCoeff: " + angleCoeff + "\n" +
             "Strafe: " + strafeAngle;
     }
@@ -294,8 +292,8 @@ public class PlaneScript : MonoBehaviour {
 
         // Control fades with height. MaxHeight 200 at y 150 gives 0.25, and above MaxHeight the
         // input reverses.
-        hc = (1 - transform.position.y / MaxHeight);
-        verticalRealAngleChange = hc * verticalAngleChange;
+        heightCoeff = (1 - transform.position.y / MaxHeight);
+        verticalRealAngleChange = heightCoeff * verticalAngleChange;
     }
 
     public void ChangeHorizontalAngle(float val)
@@ -305,7 +303,7 @@ public class PlaneScript : MonoBehaviour {
         // Roll input is ignored on the ground.
         if (!onGround)
         {
-            horizontalAngleChange = val * HorizontalAngleChangeCoeff * Time.deltaTime; ;
+            horizontalAngleChange = val * HorizontalAngleChangeCoeff * Time.deltaTime;
             horizontalRealAngleChange = horizontalAngleChange;
         }
         else
