@@ -57,14 +57,13 @@ public class MoveAirplaneScript : MonoBehaviour {
     private bool played = false;
     private bool played2 = false;
     private NetworkView nView;
-    private Vector3 extraPosition = new Vector3();
-    private Quaternion extraRotation = new Quaternion();
+    private Vector3 receivedPosition = new Vector3();
+    private Quaternion receivedRotation = new Quaternion();
     private Transform tform;
 	
 	void WriteInfo()
 	{
 		Rotate1.Instance.currentValue = speed / MaxSpeed;
-		float height = transform.position.y - startAltitude;
 	}
 	
 	// Update is called once per frame
@@ -84,11 +83,9 @@ public class MoveAirplaneScript : MonoBehaviour {
 
     private void SelfUpdate()
     {
-        Vector3 pos = transform.position;
-
         // groundLvl stays 0 until a landing, so any height above -3 clears OnGround on the first
         // step. Nothing in this class sets it back.
-        if (pos.y + 3 > groundLvl && OnGround)
+        if (transform.position.y + 3 > groundLvl && OnGround)
         {
             OnGround = false;
         }
@@ -344,8 +341,8 @@ public class MoveAirplaneScript : MonoBehaviour {
     /// </summary>
     private void NetworkUpdate()
     {
-        tform.position = Vector3.Lerp(tform.position, extraPosition, Time.deltaTime);
-        tform.rotation = Quaternion.Lerp(tform.rotation, extraRotation, Time.deltaTime);
+        tform.position = Vector3.Lerp(tform.position, receivedPosition, Time.deltaTime);
+        tform.rotation = Quaternion.Lerp(tform.rotation, receivedRotation, Time.deltaTime);
     }
 
     /// <summary>
@@ -362,8 +359,8 @@ public class MoveAirplaneScript : MonoBehaviour {
         }
         else
         {
-            stream.Serialize(ref extraPosition);
-            stream.Serialize(ref extraRotation);
+            stream.Serialize(ref receivedPosition);
+            stream.Serialize(ref receivedRotation);
         }
     }
 	
