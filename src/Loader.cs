@@ -152,7 +152,7 @@ public class Loader : MonoBehaviour
 
             // The field is assigned back every frame because IMGUI keeps no state of its own for
             // the text.
-            ipAdress = GUI.TextField(ipAdressRect, ipAdress); ;
+            ipAdress = GUI.TextField(ipAdressRect, ipAdress);
 
             // Connect to server
             if (GUI.Button(connectButtonRect, "Connect to server"))

@@ -21,7 +21,7 @@ public class MusicPlayer : MonoBehaviour {
 	{
 		// Every asset under Resources/Music is cast to AudioClip; any other asset type there
 		// throws.
-		UnityEngine.Object[] objs = UnityEngine.Resources.LoadAll("Music");
+		UnityEngine.Object[] objs = Resources.LoadAll("Music");
 		foreach(UnityEngine.Object obj in objs)
 		{
 			AudioClip sound = (AudioClip)obj;
