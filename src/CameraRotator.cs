@@ -16,7 +16,7 @@ public class CameraRotator : MonoBehaviour {
 	}
 	
 	void Update () {
-		if (enable == false) return;
+		if (!enable) return;
 
 		switch (mode) {
 		case 1: 
