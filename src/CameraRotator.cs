@@ -35,10 +35,8 @@ public class CameraRotator : MonoBehaviour {
 			Vector3 euler = transform.rotation.eulerAngles;
 
 			// Values under 180 mean the roll has crossed back past zero to the positive side.
-			if (euler.z < 180) {
-				if (euler.z > Angle) {
-					mode = 3;
-				}
+			if (euler.z < 180 && euler.z > Angle) {
+				mode = 3;
 			}
 
 			break;
