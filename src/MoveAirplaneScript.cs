@@ -42,14 +42,12 @@ public class MoveAirplaneScript : MonoBehaviour {
     float speedUpTimer = 0.0f;
     float speedUpTimer2 = 0.0f;
     float groundLvl = 0.0f;
-	float startAltitude;
 		
 	void Start()
     {
 		// Only this player's plane, or any plane offline, owns Instance, as in FixedUpdate.
 		if (networkView != null && networkView.isMine || Network.peerType == NetworkPeerType.Disconnected)
 			Instance = this;
-		startAltitude = transform.position.y;
 		nView = networkView;
 		tform = transform;
 	}
