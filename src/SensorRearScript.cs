@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The static flag is shared by every instance, so the last enter or exit from any sensor wins. An exit
-/// clears it only when nothing else is still inside that sensor.
+/// clears it only when nothing else is still inside that sensor. Networked planes, which never crash a plane,
+/// are not counted.
 /// </summary>
 public class SensorRearScript : MonoBehaviour {
 
@@ -18,10 +19,14 @@ public class SensorRearScript : MonoBehaviour {
 	
 	}
 	void OnTriggerEnter(Collider other) {
+		if (other.CompareTag("networkPlane"))
+			return;
 		inside++;
 		Triggered = true;
 	}
 	void OnTriggerExit(Collider other) {
+		if (other.CompareTag("networkPlane"))
+			return;
 		inside--;
 		Triggered = inside > 0;
 	}

@@ -112,12 +112,13 @@ public class NetworkTests
 	}
 
 	/// <summary>The example hosts a game, picks the first column's plane and takes off; remote players' planes 1 and 2
-	/// appear where this one started; it flies nose down for 100 frames, then the commands given. This player's plane
-	/// comes first.</summary>
-	static GameObject[] FlyAmongRemotePlanes(string then, out string screen)
+	/// appear where this one starts, before the pick when atSpawn, else after the take-off; it flies nose down for 100
+	/// frames, then the commands given. This player's plane comes first.</summary>
+	static GameObject[] FlyAmongRemotePlanes(bool atSpawn, string then, out string screen)
 	{
-		screen = Play.Example("click 590 470\nclick 750 360\nclick 640 216\nclick 640 504\nclick 200 650\n"
-			+ "key LeftControl\nframes 700\nremote 1\nremote 2\nkey UpArrow\nframes 100\n" + then);
+		string remotes = "remote 1\nremote 2\n";
+		screen = Play.Example("click 590 470\nclick 750 360\nclick 640 216\nclick 640 504\n" + (atSpawn ? remotes : "") + "click 200 650\n"
+			+ "key LeftControl\nframes 700\n" + (atSpawn ? "" : remotes) + "key UpArrow\nframes 100\n" + then);
 		Assert.DoesNotContain("Game over", screen);
 		GameObject[] planes = GameObject.FindGameObjectsWithTag("networkPlane").Where(p => p.GetComponent<NetworkView>() != null)
 			.OrderBy(p => !p.GetComponent<NetworkView>().isMine).ToArray();
@@ -130,10 +131,11 @@ public class NetworkTests
 	[Fact]
 	public void RemotePlanesStayUntilTheOwnersPoseComesThenTakeIt()
 	{
-		foreach (GameObject copy in FlyAmongRemotePlanes("", out _).Skip(1))
+		// Other planes at the spawn neither hold this one's sensors on the ground nor move themselves.
+		foreach (GameObject copy in FlyAmongRemotePlanes(true, "", out _).Skip(1))
 			Assert.InRange((copy.transform.position - Scenes.PlaneStart).magnitude, 0, 0.01f);
 
-		GameObject[] planes = FlyAmongRemotePlanes("show Plane(Clone)\nsync\nframes 300\n", out string screen);
+		GameObject[] planes = FlyAmongRemotePlanes(false, "show Plane(Clone)\nsync\nframes 300\n", out string screen);
 		float[] sent = Regex.Matches(screen, @"Plane\(Clone\) at \((.*), (.*), (.*)\) turned \((.*), .*, .*\)").Single().Groups
 			.Cast<Group>().Skip(1).Select(g => float.Parse(g.Value, CultureInfo.InvariantCulture)).ToArray();
 		foreach (GameObject copy in planes.Skip(1))
